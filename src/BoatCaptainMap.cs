@@ -7,13 +7,9 @@ using System.Text;
 using System.IO;
 using System.Drawing.Imaging;
 
-using DBF;
-using GPS;
-using ZedGraph;
 
 using POINT = System.Drawing.Point;
 using System.Windows.Media.Media3D;
-using BoatCaptain;
 using System.Security.Authentication;
 
 using Esri.ArcGISRuntime.Geometry;
