@@ -59,8 +59,8 @@ namespace Esri.ArcGISRuntime.Mapping
 
     public class Map
     {
-        // Saved maps by portal item id, as the portal stand-in keeps them.
-        private static Dictionary<string, List<Layer>> s_savedMaps = new Dictionary<string, List<Layer>>();
+        // Saved maps (their item and layers) by portal item id, as the portal stand-in keeps them.
+        private static Dictionary<string, Map> s_savedMaps = new Dictionary<string, Map>();
 
         public LayerCollection OperationalLayers { get; set; }
         public LoadStatus LoadStatus { get; private set; }
@@ -82,20 +82,20 @@ namespace Esri.ArcGISRuntime.Mapping
             string sUri = uri.ToString();
             int nIdIndex = sUri.IndexOf("id=");
             string sId = (nIdIndex >= 0) ? sUri.Substring(nIdIndex + 3) : sUri.Substring(sUri.LastIndexOf('/') + 1);
-            List<Layer> layers;
+            Map savedMap;
             lock (s_savedMaps)
             {
-                if (!s_savedMaps.TryGetValue(sId, out layers))
+                if (!s_savedMaps.TryGetValue(sId, out savedMap))
                 {
                     LoadStatus = LoadStatus.FailedToLoad;
                     return;
                 }
             }
-            foreach (Layer layer in layers)
+            foreach (Layer layer in savedMap.OperationalLayers)
             {
                 OperationalLayers.Add(layer);
             }
-            Item = new PortalItem(sId);
+            Item = savedMap.Item;
         }
 
         public Task<PortalItem> SaveAsAsync(ArcGISPortal portal, PortalFolder folder, string sTitle, string sDescription,
@@ -114,7 +114,13 @@ namespace Esri.ArcGISRuntime.Mapping
             {
                 lock (s_savedMaps)
                 {
-                    s_savedMaps[Item.ItemId] = new List<Layer>(OperationalLayers);
+                    Map savedMap = new Map();
+                    savedMap.Item = Item;
+                    foreach (Layer layer in OperationalLayers)
+                    {
+                        savedMap.OperationalLayers.Add(layer);
+                    }
+                    s_savedMaps[Item.ItemId] = savedMap;
                 }
             }
             return Task.FromResult(0);

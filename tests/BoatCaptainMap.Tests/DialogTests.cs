@@ -1,28 +1,129 @@
+using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Windows.Forms;
+using Esri.ArcGISRuntime.Mapping;
+using Esri.ArcGISRuntime.Portal;
 using Xunit;
 
 namespace BoatCaptainMap.Tests
 {
     public class DialogTests
     {
-        [Fact]
-        public void InterpolatedSettingsDlg_OK_KeepsTheGridSize()
+        public static T Find<T>(Form dlg, string sName) where T : Control
         {
-            InterpolatedSettingsDlg dlg = new InterpolatedSettingsDlg(120, 100);
-            dlg.Show();
-            ((TextBox)dlg.Controls["m_cNumEWPts"]).Text = "50";
-            ((Button)dlg.Controls["m_cOKButton"]).PerformClick();
-            Assert.True(dlg.m_bSettingsSaved);
-            Assert.Equal(50, dlg.m_nNumEWPts);
-            Assert.Equal(100, dlg.m_nNumNSPts);
+            return (T)dlg.Controls.Find(sName, true)[0];
         }
 
         [Fact]
-        public void LoadMap_OpensWithItsIcon()
+        public void Dialogs_OpenWithTheirIcons()
         {
+            Form[] forms = {
+                new DownloadFilesDlg(null, AMOS.REMOTE_DATA_FILES, "", new List<string>()),
+                new Form_VideoSettings(new List<VideoParams>()),
+                new LoadMap(),
+                new MapDescription(new Map()),
+                new RemoteScriptSettings(null),
+                new SendCourseToAMOSDlg(),
+                new SensorSettingsDlg(null) };
+            foreach (Form form in forms)
+            {
+                Assert.NotNull(form.Icon);
+                form.Dispose();
+            }
+        }
+
+        [Fact]
+        public void LoadMap_ListsSavedMapsNewestFirstAndLoadsTheChosenOne()
+        {
+            File.Delete(AppDomain.CurrentDomain.BaseDirectory + "SavedMaps.txt");
+            string sWebMap = "https://www.arcgis.com/home/item.html?id=abc123";
+            string sCourse = Path.Combine(Path.GetTempPath(), "course.txt");
+            new MapsList().AddMap("Harbour survey", sWebMap);
+            new MapsList().AddMap(sCourse, sCourse);
+
+            MapsList maps = new MapsList();
+            Assert.Equal(2, maps.Count());
+            Assert.True(maps.IsFileMap(0));
+            Assert.False(maps.IsFileMap(1));
+            Assert.Equal("Harbour survey (" + sWebMap + ")", maps.GetFullDescription(1));
+
             LoadMap dlg = new LoadMap();
-            Assert.NotNull(dlg.Icon);
+            dlg.Show();
+            ListBox list = Find<ListBox>(dlg, "m_cPreviouslySaved");
+            Assert.Equal(sCourse, list.Items[0]);
+            Assert.True(Find<RadioButton>(dlg, "m_cFileMapRadio").Checked);
+            list.SelectedIndex = 1;
+            Assert.Equal(sWebMap, Find<TextBox>(dlg, "m_cMapURL").Text);
+            Find<Button>(dlg, "m_cLoadButton").PerformClick();
+            Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            Assert.Equal(sWebMap, dlg.m_sMapToLoad);
+            Assert.False(dlg.m_bFileMap);
+        }
+
+        [Fact]
+        public async System.Threading.Tasks.Task MapDescription_ShowsTheSavedMapsItemAndReturnsTheEdits()
+        {
+            Map saved = new Map();
+            PortalItem item = await saved.SaveAsAsync(null, null, "Harbour", "Survey of the harbour", new[] { "reef", "buoy" }, null, false);
+            MapDescription dlg = new MapDescription(new Map(item.Url));
+            dlg.Show();
+            Assert.Equal("Harbour", Find<TextBox>(dlg, "m_cMapName").Text);
+            Assert.Equal("reef, buoy", Find<TextBox>(dlg, "m_cTags").Text);
+
+            Find<TextBox>(dlg, "m_cMapName").Text = " Harbour 2 ";
+            Find<Button>(dlg, "m_cOKButton").PerformClick();
+            Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            Assert.Equal("Harbour 2", dlg.m_sMapName);
+            Assert.Equal("Survey of the harbour", dlg.m_sDescription);
+            Assert.Equal("reef, buoy", dlg.m_sTags);
+        }
+
+        [Fact]
+        public void ChooseRemoteFileDlg_ChoosesSeveralDataFilesToDelete()
+        {
+            ChooseRemoteFileDlg dlg = new ChooseRemoteFileDlg(new List<string> { "Data/a.txt", "Data/b.txt", "Data/c.txt" }, true, AMOS.REMOTE_DATA_FILES);
+            dlg.Show();
+            ListBox list = Find<ListBox>(dlg, "m_cFileList");
+            list.SetSelected(0, true);
+            list.SetSelected(2, true);
+            Assert.False(Find<CheckBox>(dlg, "m_cRunOnStartup").Visible);
+            Find<Button>(dlg, "m_cDeleteButton").PerformClick();
+            Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            Assert.True(dlg.m_bDeleteFiles);
+            Assert.Equal(new List<string> { "Data/a.txt", "Data/c.txt" }, dlg.m_chosenRemoteFiles);
+        }
+
+        [Fact]
+        public void ChooseRemoteFileDlg_ChoosesOneScriptToRunOnStartup()
+        {
+            ChooseRemoteFileDlg dlg = new ChooseRemoteFileDlg(new List<string> { "a.txt", "b.txt" }, false, AMOS.REMOTE_SCRIPT_FILES);
+            dlg.Show();
+            Assert.False(Find<Button>(dlg, "m_cDeleteButton").Visible);
+            Find<ListBox>(dlg, "m_cFileList").SelectedIndex = 1;
+            Find<CheckBox>(dlg, "m_cRunOnStartup").Checked = true;
+            Find<Button>(dlg, "m_cOKButton").PerformClick();
+            Assert.Equal(DialogResult.OK, dlg.DialogResult);
+            Assert.False(dlg.m_bDeleteFiles);
+            Assert.Equal("b.txt", dlg.m_sChosenRemoteFilename);
+            Assert.True(dlg.m_bRunOnStartup);
+        }
+
+        [Fact]
+        public void InterpolatedSettingsDlg_OK_KeepsTheGridAndOutputFile()
+        {
+            InterpolatedSettingsDlg dlg = new InterpolatedSettingsDlg(120, 100);
+            dlg.Show();
+            Assert.Equal("120", Find<TextBox>(dlg, "m_cNumEWPts").Text);
+            Find<TextBox>(dlg, "m_cNumEWPts").Text = "50";
+            Find<CheckBox>(dlg, "m_cSaveInterpData").Checked = true;
+            Find<TextBox>(dlg, "m_cInterpDataFilename").Text = "interp.txt";
+            Find<Button>(dlg, "m_cOKButton").PerformClick();
+            Assert.True(dlg.m_bSettingsSaved);
+            Assert.Equal(50, dlg.m_nNumEWPts);
+            Assert.Equal(100, dlg.m_nNumNSPts);
+            Assert.True(dlg.m_bSaveInterpData);
+            Assert.Equal("interp.txt", dlg.m_sInterpDataFilename);
         }
     }
 }
