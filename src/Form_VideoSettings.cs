@@ -61,7 +61,7 @@ namespace BoatCaptainMap
             string sPath = System.AppDomain.CurrentDomain.BaseDirectory;
             string sINIfile = $"{sPath}AMOS.txt";
             ManagedFiledata data = new ManagedFiledata(sINIfile);
-            data.writeData("[settings]", "video_filename_prefix", sPrefix);
+            data.writeData("[prefs]", "video_filename_prefix", sPrefix);
             m_vp[0].m_sVideoFilenamePrefix = sPrefix;
 
             string sDur = m_cVid1Duration.Text;

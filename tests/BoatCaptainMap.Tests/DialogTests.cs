@@ -125,5 +125,35 @@ namespace BoatCaptainMap.Tests
             Assert.True(dlg.m_bSaveInterpData);
             Assert.Equal("interp.txt", dlg.m_sInterpDataFilename);
         }
+
+        [Fact]
+        public void VideoSettings_SavedPrefixIsShownAgainAndGivenToNewVideoPoints()
+        {
+            string sSettings = AppDomain.CurrentDomain.BaseDirectory + "AMOS.txt";
+            File.Delete(sSettings);
+            try
+            {
+                Esri.ArcGISRuntime.Geometry.MapPoint pt = new Esri.ArcGISRuntime.Geometry.MapPoint(-7077000, 5568000, Esri.ArcGISRuntime.Geometry.SpatialReferences.WebMercator);
+                List<VideoParams> videoPoints = new List<VideoParams> { new VideoParams(pt) };
+                Form_VideoSettings dlg = new Form_VideoSettings(videoPoints);
+                dlg.Show();
+                Assert.Equal(AMOS.DEFAULT_VIDEO_FILENAME_PREFIX, Find<TextBox>(dlg, "m_cVideoFilenamePrefix").Text);
+                Find<TextBox>(dlg, "m_cVideoFilenamePrefix").Text = "Harbour";
+                Find<TextBox>(dlg, "m_cVid1Duration").Text = "60";
+                Find<Button>(dlg, "m_cOKButton").PerformClick();
+                Assert.Equal(DialogResult.OK, dlg.DialogResult);
+                Assert.Equal(60, videoPoints[0].m_dVidDurationSec);
+
+                Assert.Equal("Harbour", new VideoParams(pt).m_sVideoFilenamePrefix);
+                Form_VideoSettings dlg2 = new Form_VideoSettings(videoPoints);
+                dlg2.Show();
+                Assert.Equal("Harbour", Find<TextBox>(dlg2, "m_cVideoFilenamePrefix").Text);
+                dlg2.Close();
+            }
+            finally
+            {
+                File.Delete(sSettings);
+            }
+        }
     }
 }
