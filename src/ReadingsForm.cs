@@ -13,6 +13,10 @@ namespace BoatCaptainMap
         /// runs.
         /// </summary>
         private DataSet m_pDataset;
+        /// <summary>
+        /// The readings to show, one row each in the table's column order.
+        /// </summary>
+        public System.Collections.Generic.List<object[]> m_readings = new System.Collections.Generic.List<object[]>();
 
         public ReadingsForm()
         {
@@ -29,6 +33,8 @@ namespace BoatCaptainMap
         {
             m_pDataset =
                 CreateDataSet();
+            foreach (object[] reading in m_readings)
+                m_pDataset.Tables[0].Rows.Add(reading);
 
             // Table 0 is the only table CreateDataSet adds, ReadingsTable.
             m_cReadingsDataGridView.DataSource =

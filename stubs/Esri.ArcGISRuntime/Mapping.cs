@@ -98,6 +98,14 @@ namespace Esri.ArcGISRuntime.Mapping
             Item = savedMap.Item;
         }
 
+        /// <summary>
+        /// The stand-in loads a map when it is made, so this only completes.
+        /// </summary>
+        public Task LoadAsync()
+        {
+            return Task.FromResult(0);
+        }
+
         public Task<PortalItem> SaveAsAsync(ArcGISPortal portal, PortalFolder folder, string sTitle, string sDescription,
             IEnumerable<string> tags, RuntimeImage thumbnail, bool bForceSaveToPortal)
         {

@@ -127,6 +127,22 @@ namespace BoatCaptainMap.Tests
         }
 
         [Fact]
+        public void ReadingsForm_ShowsTheSessionsReadings()
+        {
+            ReadingsForm form = new ReadingsForm();
+            form.m_readings.Add(new object[] { "2024-05-01", "12:00:00", "Water pH", "7.2", 44.65m, -63.58m, 1.5m, 90 });
+            form.m_readings.Add(new object[] { "2024-05-01", "12:00:00", "Depth (m)", "3.2", 44.65m, -63.58m, 1.5m, 90 });
+            form.Show();
+            DataGridView grid = Find<DataGridView>(form, "m_cReadingsDataGridView");
+            Assert.Equal(2, grid.Rows.Count);
+            Assert.Equal("Depth (m)", grid.Rows[1].Cells["Sensor"].Value);
+            Assert.Equal(44.65m, grid.Rows[1].Cells["Latitude"].Value);
+            Assert.Equal(90, grid.Rows[1].Cells["COG"].Value);
+            Find<Button>(form, "m_cCloseButton").PerformClick();
+            Assert.False(form.Visible);
+        }
+
+        [Fact]
         public void VideoSettings_SavedPrefixIsShownAgainAndGivenToNewVideoPoints()
         {
             string sSettings = AppDomain.CurrentDomain.BaseDirectory + "AMOS.txt";
