@@ -16,17 +16,11 @@ namespace Esri.ArcGISRuntime.Data
 
     public class Field
     {
-        public FieldType FieldType { get; private set; }
         public string Name { get; private set; }
-        public string Alias { get; private set; }
-        public int Length { get; private set; }
 
         public Field(FieldType fieldType, string sName, string sAlias, int nLength)
         {
-            FieldType = fieldType;
             Name = sName;
-            Alias = sAlias;
-            Length = nLength;
         }
     }
 
@@ -104,14 +98,10 @@ namespace Esri.ArcGISRuntime.Data
 
         public string DisplayName { get; set; }
         public Renderer Renderer { get; set; }
-        public GeometryType GeometryType { get; private set; }
-        public SpatialReference SpatialReference { get; private set; }
 
         public FeatureCollectionTable(IEnumerable<Field> fields, GeometryType geometryType, SpatialReference sr)
         {
             m_fields = new List<Field>(fields);
-            GeometryType = geometryType;
-            SpatialReference = sr;
         }
 
         public long NumberOfFeatures

@@ -9,11 +9,9 @@ namespace Esri.ArcGISRuntime.Portal
 {
     public class ArcGISPortal
     {
-        public Uri Uri { get; private set; }
-
         public static Task<ArcGISPortal> CreateAsync(Uri uri)
         {
-            return Task.FromResult(new ArcGISPortal { Uri = uri });
+            return Task.FromResult(new ArcGISPortal());
         }
     }
 
@@ -66,7 +64,6 @@ namespace Esri.ArcGISRuntime.Security
 
     public class Credential
     {
-        public Uri ServiceUri { get; set; }
     }
 
     public class AuthenticationManager
@@ -75,7 +72,7 @@ namespace Esri.ArcGISRuntime.Security
 
         public Task<Credential> GetCredentialAsync(CredentialRequestInfo info, bool bRetry)
         {
-            return Task.FromResult(new Credential { ServiceUri = info.ServiceUri });
+            return Task.FromResult(new Credential());
         }
     }
 }
