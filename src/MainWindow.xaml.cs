@@ -167,8 +167,22 @@ namespace BoatCaptainMap
             m_cDistanceText.Text = string.Format("Traveled: {0:F0} m, remaining: {1:F0} m", m_amos.m_fDistTraveled, m_amos.m_fDistRemaining);
         }
 
+        /// <summary>
+        /// MapGraphicInfo calls this when a loaded map is set up, which can be before its
+        /// constructor returns, so the course's picture and video settings are read once SetupMap
+        /// is done.
+        /// </summary>
         public void FinishedMapGraphicsSetup()
         {
+            Dispatcher.BeginInvoke(new Action(ReadLoadedCourse));
+        }
+
+        private async void ReadLoadedCourse()
+        {
+            List<PictureParams> pictureParams = await m_mapGraphicInfo.GetPictureParams();
+            List<VideoParams> videoParams = await m_mapGraphicInfo.GetVideoParams();
+            m_pictureParams = (pictureParams != null) ? pictureParams : new List<PictureParams>();
+            m_videoParams = (videoParams != null) ? videoParams : new List<VideoParams>();
             MessageBox.Show("The map is loaded and ready.", "Map Loaded", MessageBoxButton.OK, MessageBoxImage.Information);
         }
 
@@ -411,21 +425,16 @@ namespace BoatCaptainMap
         }
 
         /// <summary>
-        /// The video points' settings are read from the map; the edited list is the one the course
-        /// is saved with.
+        /// Edits the course's own video settings, in course order, which the course is saved with.
         /// </summary>
-        private async void VideoSettings_Click(object sender, RoutedEventArgs e)
+        private void VideoSettings_Click(object sender, RoutedEventArgs e)
         {
-            List<VideoParams> videoParams = await m_mapGraphicInfo.GetVideoParams();
-            if (videoParams == null)
+            if (m_videoParams.Count == 0)
             {
                 MessageBox.Show("The course has no video points.", "Video Settings", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
-            if (new Form_VideoSettings(videoParams).ShowDialog() == System.Windows.Forms.DialogResult.OK)
-            {
-                m_videoParams = videoParams;
-            }
+            new Form_VideoSettings(m_videoParams).ShowDialog();
         }
 
         //

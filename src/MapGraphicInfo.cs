@@ -110,9 +110,8 @@ namespace BoatCaptainMap
             m_dataRenderer = null;
 
             m_map = map;
-            // A map loaded from a file already has layers. In that case the tables are re-bound by
-            // display name in LoadMapInfo, and the tables, renderers and sensor layer below are
-            // not created.
+            // A map loaded from a file already has layers. In that case the tables, the sensor layer
+            // and its renderers are re-bound by display name in LoadMapInfo, not created below.
             if ((m_map.OperationalLayers != null) && (m_map.OperationalLayers.Count > 0)) // map was read from file
             {
                 LoadMapInfo();
@@ -1426,6 +1425,7 @@ namespace BoatCaptainMap
             m_lineFeaturesTable = null;
             m_safePointFeaturesTable = null;
             m_cameraPicFeaturesTable = null;
+            m_cameraVideoFeaturesTable = null;
             m_shipLogPtsTable = null;
             m_shipLogLinesTable = null;
 
@@ -1462,6 +1462,10 @@ namespace BoatCaptainMap
                         {
                             m_cameraPicFeaturesTable = table;
                         }
+                        else if (table.DisplayName.Equals("Video Locations"))
+                        {
+                            m_cameraVideoFeaturesTable = table;
+                        }
                         else if (table.DisplayName.Equals("Ship Points"))
                         {
                             m_shipLogPtsTable = table;
@@ -1491,8 +1495,8 @@ namespace BoatCaptainMap
                                 FeatureQueryResult qResult2 = await m_cameraPicFeaturesTable.QueryFeaturesAsync(qp2);
                                 if (qResult2.Count() > 0)
                                 {
-                                    // Point types are rebuilt only from the picture table. Every
-                                    // other waypoint is recorded as SENSOR_DATA.
+                                    // Point types are rebuilt from the picture and video tables.
+                                    // Every other waypoint is recorded as SENSOR_DATA.
                                     m_coursePtTypes.Add(CAMERA_PIC);
                                 }
                                 else
@@ -1503,6 +1507,17 @@ namespace BoatCaptainMap
                             else
                             {
                                 m_coursePtTypes.Add(SENSOR_DATA);
+                            }
+
+                            if (m_cameraVideoFeaturesTable != null)
+                            {
+                                QueryParameters qp3 = new QueryParameters();
+                                qp3.Geometry = pt;
+                                FeatureQueryResult qResult3 = await m_cameraVideoFeaturesTable.QueryFeaturesAsync(qp3);
+                                if (qResult3.Count() > 0)
+                                {
+                                    m_coursePtTypes[m_coursePtTypes.Count - 1] = VIDEO_START;
+                                }
                             }
                         }
                     }
@@ -1525,6 +1540,28 @@ namespace BoatCaptainMap
                             Feature feature = qResult.ElementAt(j);
                             MapPoint pt = (MapPoint)feature.Geometry;
                             m_safeLocations.Add(pt);
+                        }
+                    }
+                }
+                else if (m_map.OperationalLayers[i].Name.Equals("Sensor Data"))
+                {
+                    m_sensorDataLayer = (FeatureCollectionLayer)m_map.OperationalLayers[i];
+                    foreach (FeatureCollectionTable table in m_sensorDataLayer.FeatureCollection.Tables)
+                    {
+                        if (table.DisplayName.Equals("Sensor Data"))
+                        {
+                            m_sensorPointFeaturesTable = table;
+                            m_dataRenderer = (UniqueValueRenderer)table.Renderer;
+                        }
+                        else if (table.DisplayName.Equals("Legend"))
+                        {
+                            m_legendlinesTable = table;
+                            m_legendLinesRenderer = (UniqueValueRenderer)table.Renderer;
+                        }
+                        else if (table.DisplayName.Equals("Legend Text"))
+                        {
+                            m_legendTextTable = table;
+                            m_legendTextRenderer = (UniqueValueRenderer)table.Renderer;
                         }
                     }
                 }

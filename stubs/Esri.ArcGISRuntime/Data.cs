@@ -41,6 +41,14 @@ namespace Esri.ArcGISRuntime.Data
             m_attributes.TryGetValue(field.Name, out value);
             return value;
         }
+
+        internal Feature Copy()
+        {
+            Feature copy = new Feature();
+            copy.Geometry = Geometry;
+            copy.m_attributes = new Dictionary<string, object>(m_attributes);
+            return copy;
+        }
     }
 
     public class QueryParameters
@@ -95,6 +103,8 @@ namespace Esri.ArcGISRuntime.Data
     {
         internal List<Feature> m_features = new List<Feature>();
         private List<Field> m_fields;
+        private GeometryType m_geometryType;
+        private SpatialReference m_spatialReference;
 
         public string DisplayName { get; set; }
         public Renderer Renderer { get; set; }
@@ -102,6 +112,24 @@ namespace Esri.ArcGISRuntime.Data
         public FeatureCollectionTable(IEnumerable<Field> fields, GeometryType geometryType, SpatialReference sr)
         {
             m_fields = new List<Field>(fields);
+            m_geometryType = geometryType;
+            m_spatialReference = sr;
+        }
+
+        /// <summary>
+        /// The table as a saved map keeps it: its name, fields, geometry type, a copy of its
+        /// renderer and of each feature.
+        /// </summary>
+        internal FeatureCollectionTable Copy()
+        {
+            FeatureCollectionTable copy = new FeatureCollectionTable(m_fields, m_geometryType, m_spatialReference);
+            copy.DisplayName = DisplayName;
+            copy.Renderer = (Renderer == null) ? null : Renderer.Copy();
+            foreach (Feature feature in m_features)
+            {
+                copy.m_features.Add(feature.Copy());
+            }
+            return copy;
         }
 
         public long NumberOfFeatures

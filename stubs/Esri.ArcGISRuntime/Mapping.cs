@@ -1,7 +1,8 @@
 // Stands in for the ArcGIS Runtime SDK's Esri.ArcGISRuntime and Esri.ArcGISRuntime.Mapping
 // namespaces (not served here): only the members BoatCaptainMap calls. A map saved to the portal
-// stand-in is kept for this process, so a Map made from its item URL gets its layers back; any
-// other URL fails to load. No network call is made.
+// stand-in is kept for this process as it was saved (initial viewpoint and a copy of its layers),
+// so a Map made from its item URL gets a fresh copy of that back; any other URL fails to load. No
+// network call is made.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
@@ -59,7 +60,7 @@ namespace Esri.ArcGISRuntime.Mapping
 
     public class Map
     {
-        // Saved maps (their item and layers) by portal item id, as the portal stand-in keeps them.
+        // Saved maps (their item, initial viewpoint and layers) by portal item id, as the portal stand-in keeps them.
         private static Dictionary<string, Map> s_savedMaps = new Dictionary<string, Map>();
 
         public LayerCollection OperationalLayers { get; set; }
@@ -91,11 +92,28 @@ namespace Esri.ArcGISRuntime.Mapping
                     return;
                 }
             }
-            foreach (Layer layer in savedMap.OperationalLayers)
+            CopyFrom(savedMap);
+        }
+
+        /// <summary>
+        /// Takes the other map's item, initial viewpoint and a copy of each layer, so that later
+        /// edits of either map do not show in the other.
+        /// </summary>
+        private void CopyFrom(Map map)
+        {
+            Item = map.Item;
+            InitialViewpoint = map.InitialViewpoint;
+            foreach (Layer layer in map.OperationalLayers)
             {
-                OperationalLayers.Add(layer);
+                FeatureCollection featureCollection = new FeatureCollection();
+                foreach (FeatureCollectionTable table in ((FeatureCollectionLayer)layer).FeatureCollection.Tables)
+                {
+                    featureCollection.Tables.Add(table.Copy());
+                }
+                FeatureCollectionLayer layerCopy = new FeatureCollectionLayer(featureCollection);
+                layerCopy.Name = layer.Name;
+                OperationalLayers.Add(layerCopy);
             }
-            Item = savedMap.Item;
         }
 
         /// <summary>
@@ -123,11 +141,7 @@ namespace Esri.ArcGISRuntime.Mapping
                 lock (s_savedMaps)
                 {
                     Map savedMap = new Map();
-                    savedMap.Item = Item;
-                    foreach (Layer layer in OperationalLayers)
-                    {
-                        savedMap.OperationalLayers.Add(layer);
-                    }
+                    savedMap.CopyFrom(this);
                     s_savedMaps[Item.ItemId] = savedMap;
                 }
             }

@@ -97,6 +97,7 @@ namespace Esri.ArcGISRuntime.Symbology
 
     public abstract class Renderer
     {
+        internal abstract Renderer Copy();
     }
 
     public class SimpleRenderer : Renderer
@@ -106,6 +107,11 @@ namespace Esri.ArcGISRuntime.Symbology
         public SimpleRenderer(Symbol symbol)
         {
             Symbol = symbol;
+        }
+
+        internal override Renderer Copy()
+        {
+            return new SimpleRenderer(Symbol);
         }
     }
 
@@ -136,6 +142,16 @@ namespace Esri.ArcGISRuntime.Symbology
         {
             FieldNames = new List<string>();
             UniqueValues = new List<UniqueValue>();
+        }
+
+        internal override Renderer Copy()
+        {
+            UniqueValueRenderer copy = new UniqueValueRenderer();
+            copy.FieldNames.AddRange(FieldNames);
+            copy.UniqueValues.AddRange(UniqueValues);
+            copy.DefaultSymbol = DefaultSymbol;
+            copy.DefaultLabel = DefaultLabel;
+            return copy;
         }
 
         public string ToJson()
