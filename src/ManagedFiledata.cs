@@ -81,7 +81,7 @@ namespace BoatCaptainMap
                 else
                 {
                     // category has been found.
-                    if (nextLine.IndexOf(sField) == 0)
+                    if (nextLine.IndexOf(string.Format("{0} ", sField)) == 0)
                     {
                         //
                         // found the field.
@@ -377,7 +377,7 @@ namespace BoatCaptainMap
                 else
                 {
                     // category has been found.
-                    if (nextLine.IndexOf(sField) == 0)
+                    if (nextLine.IndexOf(string.Format("{0} ", sField)) == 0)
                     {
                         //
                         // Found the field value.

@@ -136,6 +136,8 @@ namespace BoatCaptainMap.Tests
 
             data.writeData("[prefs]", "ip_addr", "boat.local");
             data.writeData("[sensors]", "depth", 1);
+            // A new field goes just after its category, above a field whose name begins its own.
+            data.writeData("[sensors]", "depth_filename", "depthdata.txt");
             data.writeData("[prefs]", "network_port", 81);
             data.writeData("[prefs]", "ip_addr", "127.0.0.1");
             data.writeData("[prefs]", "gains", "3 4 x 5");
@@ -144,6 +146,7 @@ namespace BoatCaptainMap.Tests
             Assert.Equal("127.0.0.1", data.GetString("[prefs]", "ip_addr"));
             Assert.Equal(81, data.GetInteger("[prefs]", "network_port"));
             Assert.Equal(1, data.GetInteger("[sensors]", "depth"));
+            Assert.Equal("depthdata.txt", data.GetString("[sensors]", "depth_filename"));
             Assert.Equal(0, data.GetInteger("[sensors]", "network_port"));
             Assert.Equal(1.5, data.GetDouble("[prefs]", "ratio"));
             Assert.Equal(new List<int> { 3, 4 }, data.GetIntegers("[prefs]", "gains"));
