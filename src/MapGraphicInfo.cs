@@ -415,9 +415,9 @@ namespace BoatCaptainMap
                 if (nNumSafetyPoints > 0)
                 {
                     double dTestDist = GeometryEngine.Distance(pt, m_safeLocations[0]);
-                    // A distance of 0 is treated as "no course point found yet", so the first
-                    // safety point becomes the candidate.
-                    if ((dMinPtDist == 0) || (dTestDist < dMinPtDist))
+                    // The first safety point becomes the candidate when there are no course
+                    // points, or when it is nearer than course point 0.
+                    if ((nNumCoursePts == 0) || (dTestDist < dMinPtDist))
                     {
                         dMinPtDist = dTestDist;
                         bSafetyPointSelected = true;
