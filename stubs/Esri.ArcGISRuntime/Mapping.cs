@@ -60,7 +60,8 @@ namespace Esri.ArcGISRuntime.Mapping
 
     public class Map
     {
-        // Saved maps (their item, initial viewpoint and layers) by portal item id, as the portal stand-in keeps them.
+        // Saved maps (their item, initial viewpoint and layers) by portal item id, as the portal
+        // stand-in keeps them.
         private static Dictionary<string, Map> s_savedMaps = new Dictionary<string, Map>();
 
         public LayerCollection OperationalLayers { get; set; }
