@@ -425,7 +425,8 @@ namespace BoatCaptainMap
         }
 
         /// <summary>
-        /// Edits the course's own video settings, in course order, which the course is saved with.
+        /// Edits the course's own video settings, in course order, which the course is saved with,
+        /// and on OK writes the durations to the map's video points, which the map is saved with.
         /// </summary>
         private void VideoSettings_Click(object sender, RoutedEventArgs e)
         {
@@ -434,7 +435,13 @@ namespace BoatCaptainMap
                 MessageBox.Show("The course has no video points.", "Video Settings", MessageBoxButton.OK, MessageBoxImage.Information);
                 return;
             }
-            new Form_VideoSettings(m_videoParams).ShowDialog();
+            if (new Form_VideoSettings(m_videoParams).ShowDialog() == System.Windows.Forms.DialogResult.OK)
+            {
+                foreach (VideoParams vp in m_videoParams)
+                {
+                    m_mapGraphicInfo.UpdateVideoInfo(vp);
+                }
+            }
         }
 
         //
@@ -524,6 +531,7 @@ namespace BoatCaptainMap
                     double.TryParse(rgValues[2], out vp.m_dVidDurationSec);
                     vp.m_sVideoFilenamePrefix = rgValues[3].Trim();
                     m_videoParams.Add(vp);
+                    m_mapGraphicInfo.UpdateVideoInfo(vp);
                 }
                 else if (sKeyword == "safepoint")
                 {

@@ -110,8 +110,9 @@ namespace BoatCaptainMap
             m_dataRenderer = null;
 
             m_map = map;
-            // A map loaded from a file already has layers. In that case the tables, the sensor layer
-            // and its renderers are re-bound by display name in LoadMapInfo, not created below.
+            // A map loaded from a file already has layers. In that case the tables, the sensor layer,
+            // its renderers and the features they hold are re-bound by display name in LoadMapInfo,
+            // not created below.
             if ((m_map.OperationalLayers != null) && (m_map.OperationalLayers.Count > 0)) // map was read from file
             {
                 LoadMapInfo();
@@ -1403,6 +1404,24 @@ namespace BoatCaptainMap
             
         }
 
+        /// <summary>
+        /// Writes a video point's duration into its feature, as text, where GetVideoParams reads it.
+        /// </summary>
+        public async void UpdateVideoInfo(VideoParams vidParams)
+        {
+            if (vidParams == null) return;
+
+            QueryParameters qp = new QueryParameters();
+            qp.Geometry = vidParams.m_mapPt;
+            FeatureQueryResult qResult = await m_cameraVideoFeaturesTable.QueryFeaturesAsync(qp);
+            if ((qResult != null) && (qResult.Count() > 0))
+            {
+                Feature vidLocationFeature = qResult.First();
+                vidLocationFeature.SetAttributeValue(m_cameraVideoFeaturesTable.GetField("Duration"), String.Format("{0}", vidParams.m_dVidDurationSec));
+                await m_cameraVideoFeaturesTable.UpdateFeatureAsync(vidLocationFeature);
+            }
+        }
+
 
         private async void LoadMapInfo()
         {
@@ -1551,16 +1570,19 @@ namespace BoatCaptainMap
                         if (table.DisplayName.Equals("Sensor Data"))
                         {
                             m_sensorPointFeaturesTable = table;
+                            m_sensorPtFeatures = (await table.QueryFeaturesAsync(new QueryParameters())).ToList();
                             m_dataRenderer = (UniqueValueRenderer)table.Renderer;
                         }
                         else if (table.DisplayName.Equals("Legend"))
                         {
                             m_legendlinesTable = table;
+                            m_legendLineFeatures = (await table.QueryFeaturesAsync(new QueryParameters())).ToList();
                             m_legendLinesRenderer = (UniqueValueRenderer)table.Renderer;
                         }
                         else if (table.DisplayName.Equals("Legend Text"))
                         {
                             m_legendTextTable = table;
+                            m_legendTextFeatures = (await table.QueryFeaturesAsync(new QueryParameters())).ToList();
                             m_legendTextRenderer = (UniqueValueRenderer)table.Renderer;
                         }
                     }
