@@ -1409,8 +1409,6 @@ namespace BoatCaptainMap
         /// </summary>
         public async void UpdateVideoInfo(VideoParams vidParams)
         {
-            if (vidParams == null) return;
-
             QueryParameters qp = new QueryParameters();
             qp.Geometry = vidParams.m_mapPt;
             FeatureQueryResult qResult = await m_cameraVideoFeaturesTable.QueryFeaturesAsync(qp);
