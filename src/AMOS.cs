@@ -256,19 +256,23 @@ namespace BoatCaptainMap
         {
             // Specify an empty file name to tell AMOS to stop the remote script
             StringBuilder remoteFileNameBuilder = new StringBuilder("");
+            bool bStopped = false;
 
+            // Sent under the comms mutex so that it cannot interleave with a poll on the link
+            m_commsMutex.WaitOne();
             // Succeed if connection is serial port and the program can be successfully stopped
             if (m_bSerportConnection)
             {
                 if (Serport_UseRemoteScript(remoteFileNameBuilder, 0) == CONNECTED_OK)
-                    return true;
+                    bStopped = true;
             }
             else        // or connection is TCP/IP and the program can be successfully stopped
             {
                 if (Network_UseRemoteScript(remoteFileNameBuilder, 0) == CONNECTED_OK)
-                    return true;
+                    bStopped = true;
             }
-            return false;
+            m_commsMutex.ReleaseMutex();
+            return bStopped;
         }
 
         public void StartCommunications(MainWindow pMainWnd)
@@ -1136,7 +1140,12 @@ namespace BoatCaptainMap
                 {
                     nRead = m_rtkPort.Read(rtkBuf, 0, nBufSize);
                     if (nRead > 0)
+                    {
+                        // Sent under the comms mutex so it cannot interleave with a user command
+                        m_commsMutex.WaitOne();
                         Network_SendRTKData(rtkBuf, nRead);
+                        m_commsMutex.ReleaseMutex();
+                    }
                 }
                 catch (Exception)
                 {
@@ -1320,8 +1329,7 @@ namespace BoatCaptainMap
         }
 
         /// <summary>
-        /// This method does not take the comms mutex, so calling it while the polling thread runs
-        /// can interleave on the link.
+        /// Takes the comms mutex, like the other commands, so it cannot interleave with a poll.
         /// </summary>
         public bool GetAMOSSensors(out string sAMOSSensors)
         {
@@ -1330,6 +1338,7 @@ namespace BoatCaptainMap
             int nSize = sensorTypes.Capacity;
             bool bResult = false;
 
+            m_commsMutex.WaitOne();
             if (m_bSerportConnection)
             {
                 // The text is read back even on failure, so sAMOSSensors may hold partial content
@@ -1342,6 +1351,7 @@ namespace BoatCaptainMap
                 bResult = (Network_GetSensorTypes(sensorTypes, nSize) == 0);
                 sAMOSSensors = sensorTypes.ToString();
             }
+            m_commsMutex.ReleaseMutex();
 
             return bResult;
         }
@@ -1461,10 +1471,10 @@ namespace BoatCaptainMap
             {
                 nPos = nPos + sDistStartTag.Length;
                 // The end tag search starts one character past the value, so a single-character
-                // value still gets its own text before the "m". If the start tag is found but no
-                // "m" follows, nEnd is -1 and Substring throws. That exception is not caught here,
-                // and it would leave the comms mutex held by the polling thread.
+                // value still gets its own text before the "m". With no "m" after it, the text is
+                // empty and fails to parse like any other unreadable value.
                 int nEnd = sGPSData.IndexOf(sDistEndTag, nPos + 1);
+                if (nEnd < 0) nEnd = nPos;
 
                 string sDistTraveled = sGPSData.Substring(nPos, nEnd - nPos);
                 if (float.TryParse(sDistTraveled, out m_fDistTraveled))
@@ -1477,6 +1487,7 @@ namespace BoatCaptainMap
             {
                 nPos = nPos + sRemStartTag.Length;
                 int nEnd = sGPSData.IndexOf(sRemEndTag, nPos + 1);
+                if (nEnd < 0) nEnd = nPos;
 
                 string sDistRemaining = sGPSData.Substring(nPos, nEnd - nPos);
                 if (float.TryParse(sDistRemaining, out m_fDistRemaining))

@@ -241,6 +241,8 @@ else
                 int iStartOfSATNums = iSIndex + sSAT.Length;
 
                 int iDotIndex = sLine.IndexOf('.', iStartOfSATNums + 1);
+                // With no '.' after it, the count is unreadable.
+                if (iDotIndex < 0) return true;
 
                 // The count is read from one character past the '=' up to the next '.', so
                 // "satellites used = 7." gives "7".
@@ -457,6 +459,7 @@ else
 
             // look for end marker character
             int iCommaIndex = sLine.IndexOf(',', iHeadIndex + 1);
+            if (iCommaIndex < 0) return dPrevTargetHeading;
 
             // parse heading
             int iStartOfHeading = iHeadIndex + sHEAD.Length;

@@ -241,21 +241,25 @@ namespace BoatCaptainMap
                 }
                 nextLine = streamReader.ReadLine();
             }
-            // Both streams must be closed before the delete and move, or the files are still open
-            // and locked.
+            // A category header on the last line has no line after it to put the new field before.
+            if (bNewField && bCategoryFound)
+            {
+                streamWriter.WriteLine(string.Format("{0} {1}", sField, sVal));
+            }
+            // Both streams must be closed before the copy, or the files are still open and locked.
             streamWriter.Close();
             streamReader.Close();
 
             try
             {
-                // File.Move throws if the destination already exists, so the original has to be
-                // deleted first. Any failure here is swallowed, and the new values may then stay
-                // only in the temporary file.
-                File.Delete(m_sFilename);           // delete the original
-                File.Move(StringToMakeFileWriteable, m_sFilename);  // make the temp the new original
+                // The temp is copied over the original, so the original stays if the copy fails.
+                File.Copy(StringToMakeFileWriteable, m_sFilename, true);  // make the temp the new original
+                File.Delete(StringToMakeFileWriteable);
             }
             catch (Exception exceptionMakingNewFile)
             {
+                string sMsg = string.Format("Error, unable to write file: {0}.", m_sFilename);
+                MessageBox.Show(sMsg);
             }
 
         }
@@ -323,6 +327,7 @@ namespace BoatCaptainMap
             catch (Exception except)
             {
                 string sErrMsg = string.Format("Error, could not open file: {0} for writing.", m_sFilename);
+                MessageBox.Show(sErrMsg);
                 return;
             }
 

@@ -55,8 +55,7 @@ namespace BoatCaptainMap
             m_dMaxVal = 0;
             m_sDataFilename = dataFilename;
             m_dataLines = null;
-            // Stays false, which makes GetNumSamples and the methods built on it report no samples
-            // for this object.
+            // Stays false, since no file is loaded; GetNumSamples still counts what AddData adds.
             m_bLoadedOK = false;
         }
 
@@ -66,10 +65,9 @@ namespace BoatCaptainMap
         /// <returns></returns>
         public int GetNumSamples()
         {
-            // Reports zero whenever m_bLoadedOK is false, even if m_dataLines holds samples. The
-            // accumulating constructor sets that flag false, so samples added there are invisible
-            // to every caller that goes through this count.
-            if (!m_bLoadedOK || (null == m_dataLines))
+            // A failed load leaves m_dataLines null; the accumulating constructor's samples come
+            // from AddData.
+            if (null == m_dataLines)
             {
                 return 0;
             }
@@ -133,8 +131,6 @@ namespace BoatCaptainMap
         /// <returns></returns>
         public bool GetBooleanData(int nSampleIndex, int nDataType)
         {
-            // Checks only m_dataLines, not m_bLoadedOK, so this can return samples that
-            // GetNumSamples does not count.
             if (null == m_dataLines)
             {
                 return false;
@@ -156,8 +152,7 @@ namespace BoatCaptainMap
         /// <returns></returns>
         public double GetData(int nSampleIndex, int nDataType)
         {
-            // Same as GetBooleanData: it can read samples that GetNumSamples reports as absent. An
-            // out-of-range index returns 0, which cannot be told apart from a real zero reading.
+            // An out-of-range index returns 0, which cannot be told apart from a real zero reading.
             if (null == m_dataLines)
             {
                 return 0;
@@ -552,8 +547,7 @@ namespace BoatCaptainMap
         public static string GetUnitsText(int nDataType)
         {
             string sHeader = "";
-            // Types without an entry here, such as depth and bottom temperature, get an empty unit
-            // string, the same as unitless types.
+            // Types without an entry here get an empty unit string, the same as unitless types.
             if (nDataType == (int)DataLine.DataType.eLatitude)
             {
                 sHeader = "°";
@@ -621,6 +615,14 @@ namespace BoatCaptainMap
             else if (nDataType == (int)DataLine.DataType.eConductivity)
             {
                 sHeader = "mS/cm";
+            }
+            else if (nDataType == (int)DataLine.DataType.eDepth)
+            {
+                sHeader = "m";
+            }
+            else if (nDataType == (int)DataLine.DataType.eBottomTemp)
+            {
+                sHeader = "°C";
             }
             return sHeader;
         }
@@ -771,14 +773,14 @@ namespace BoatCaptainMap
                 {
                     m_dataLines = new List<DataLine>();
                 }
-                // The sample is added to memory before the file write. If the write throws, it
-                // stays in memory even though false is returned.
-                m_dataLines.Add(dl);
                 // The file is opened in append mode and closed on every call, so each accepted
-                // line is on disk before the method returns.
-                StreamWriter sw = new StreamWriter(m_sDataFilename, true);
-                sw.WriteLine(data);
-                sw.Close();
+                // line is on disk before the method returns. The sample is added to memory only
+                // once it is written, so a failed write leaves memory and file alike.
+                using (StreamWriter sw = new StreamWriter(m_sDataFilename, true))
+                {
+                    sw.WriteLine(data);
+                }
+                m_dataLines.Add(dl);
                 return true;
             }
             catch (Exception)

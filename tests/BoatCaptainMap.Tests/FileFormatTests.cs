@@ -49,6 +49,21 @@ namespace BoatCaptainMap.Tests
         }
 
         [Fact]
+        public void ShipLog_KeepsLinesWhoseValueHasNoEndMark()
+        {
+            // A satellite count with no '.' after it is unreadable; a heading difference with no
+            // ',' after it leaves the target heading.
+            ShipLogFile log = new ShipLogFile(WriteFile(
+                "2024-05-01,12:00:00 pos = 44.000000, -63.000000; satellites used = 7",
+                "2024-05-01,12:00:01 Turning to heading = 100",
+                "2024-05-01,12:00:02 dHeadingDif = 5"));
+
+            Assert.Equal(3, log.GetNumLines());
+            Assert.True(log.isPositionData(0));
+            Assert.Equal(100.0, log.GetHeading(2));
+        }
+
+        [Fact]
         public void SensorDataFile_SkipsLinesBeforeTheHeaderAndDropsBadLines()
         {
             SensorDataFile file = new SensorDataFile(WriteFile(
@@ -80,6 +95,7 @@ namespace BoatCaptainMap.Tests
             Assert.True(file.AddData("2024-05-01 12:00:00, 44.65, -63.58, 7.20, 1"));
             Assert.False(file.AddData("2024-05-01 12:00:00, 44.65, -63.58, 7.20"));
             Assert.False(file.AddData("yesterday, 44.65, -63.58, 7.20, 0"));
+            Assert.Equal(new List<double> { 7.2 }, file.GetSensorData((int)DataLine.DataType.ePH));
 
             SensorDataFile reloaded = new SensorDataFile(sPath);
             Assert.Equal(1, reloaded.GetNumSamples());
