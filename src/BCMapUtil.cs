@@ -151,6 +151,8 @@ namespace BoatCaptainMap
                 double dDiffX = dXPos - dataLocations[iDataIndx].X;
                 double dDiffY = dYPos - dataLocations[iDataIndx].Y;
                 double dSqDist = dDiffX*dDiffX + dDiffY*dDiffY;
+                // A position on a sample has that sample's value; its weight would be infinite.
+                if (dSqDist == 0.0) return availData[iDataIndx];
                 // Each weight is the inverse squared distance, so nearer samples dominate
                 // strongly. Example: values 10 and 20 at distances 1 and 2 get weights 1 and 0.25,
                 // so the result is (10+5)/1.25 = 12.
@@ -295,9 +297,8 @@ namespace BoatCaptainMap
         }
 
         /// <summary>
-        /// Declared async void, so callers cannot await it or see failures, and the empty catch
-        /// hides every error, including a cancelled login. A null sTags throws inside the try and
-        /// is hidden the same way.
+        /// Declared async void, so callers cannot await it; any failure, including a cancelled
+        /// login or a null sTags, is shown to the user in a message.
         /// </summary>
         public async static void SaveCurrentMap(MapView mapView, String sMapTitle, String sDescription, String sTags)
         {
@@ -317,8 +318,9 @@ namespace BoatCaptainMap
                 // Save as new portal item
                 await SaveNewMapAsync(map, sMapTitle, sDescription, sTags.Split(','), thumbnailImg);
             }
-            catch (Exception)
+            catch (Exception exc)
             {
+                MessageBox.Show(string.Format("Error, the map was not saved: {0}", exc.Message), "Error", MessageBoxButton.OK, MessageBoxImage.Error);
             }
         }
         private static async Task SaveNewMapAsync(Map myMap, string title, string description, string[] tags, RuntimeImage img)
@@ -367,7 +369,7 @@ namespace BoatCaptainMap
             catch (OperationCanceledException)
             {
                 // A cancelled login is rethrown as a plain Exception. SaveCurrentMap catches and
-                // discards it.
+                // shows it.
                 throw new Exception("Portal log in was canceled.");
             }
         }

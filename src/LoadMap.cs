@@ -138,6 +138,7 @@ namespace BoatCaptainMap
                     m_cPreviouslySaved.SelectedIndex = nIndex;
                 }
             }
+            ofd.Dispose();
         }
 
         /// <summary>

@@ -556,11 +556,10 @@ namespace BoatCaptainMap
                 FeatureQueryResult qResult3 = await m_lineFeaturesTable.QueryFeaturesAsync(qp3);
                 if (qResult3 != null)
                 {
-                    while (qResult3.Count() > 0)
+                    foreach (Feature aFeature in qResult3)
                     {
                         try
                         {
-                            Feature aFeature = qResult3.First();
                             await m_lineFeaturesTable.DeleteFeatureAsync(aFeature);
                         }
                         catch (Exception)
@@ -787,6 +786,7 @@ namespace BoatCaptainMap
             catch (Exception e)
             {
                 string sError = e.ToString();
+                System.Windows.Forms.MessageBox.Show(sError, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
         }
 
@@ -1153,9 +1153,10 @@ namespace BoatCaptainMap
 
 
             }
-            catch (Exception)
+            catch (Exception exc)
             {
-
+                string msg = string.Format("Error, the interpolation did not finish: {0}", exc.Message);
+                System.Windows.Forms.MessageBox.Show(msg, "Error", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Error);
             }
 
         }
@@ -1719,9 +1720,9 @@ namespace BoatCaptainMap
             FeatureQueryResult qResult = await m_legendlinesTable.QueryFeaturesAsync(qp);
             if (qResult != null)
             {
-                while (qResult.Count() > 0)
+                foreach (Feature aFeature in qResult)
                 {
-                    await m_legendlinesTable.DeleteFeatureAsync(qResult.First());
+                    await m_legendlinesTable.DeleteFeatureAsync(aFeature);
                 }
             }
 
@@ -1729,9 +1730,9 @@ namespace BoatCaptainMap
             FeatureQueryResult qResult2 = await m_legendTextTable.QueryFeaturesAsync(qp2);
             if (qResult2 != null)
             {
-                while (qResult2.Count() > 0)
+                foreach (Feature aFeature in qResult2)
                 {
-                    await m_legendTextTable.DeleteFeatureAsync(qResult2.First());
+                    await m_legendTextTable.DeleteFeatureAsync(aFeature);
                 }
             }
 

@@ -46,6 +46,7 @@ namespace BoatCaptainMap.Tests
         {
             PointCollection locations = Polygon(1, 0, 2, 0);
             Assert.Equal(12.0, BCMapUtil.GetInterpData(new List<double> { 10, 20 }, locations, 0, 0), 9);
+            Assert.Equal(20.0, BCMapUtil.GetInterpData(new List<double> { 10, 20 }, locations, 2, 0));
             Assert.Equal(0.0, BCMapUtil.GetInterpData(new List<double> { 10 }, locations, 0, 0));
             Assert.Equal(0.0, BCMapUtil.GetInterpData(null, locations, 0, 0));
         }
