@@ -111,8 +111,9 @@ namespace BoatCaptainMap
                 if (sFile.Length > 0)
                 {
                     // The percentage is files done, not bytes, e.g. file 2 of 4 reports 50. The
-                    // last file reports exactly 100, which ProgressChanged shows as complete.
-                    m_backGroundWorker.ReportProgress(100 * (i + 1) / nNumFiles);
+                    // last file reports exactly 100, which ProgressChanged shows as complete. The
+                    // number of files done goes with it, since the handler may run later.
+                    m_backGroundWorker.ReportProgress(100 * (i + 1) / nNumFiles, i + 1);
                     m_nNumFilesDownloaded++;
                 }
                 else
@@ -128,17 +129,18 @@ namespace BoatCaptainMap
         }
 
         /// <summary>
-        /// Runs on the UI thread. Below 100, m_nNumFilesDownloaded picks the next file's number and
-        /// name.
+        /// Runs on the UI thread. Below 100, the number of files done picks the next file's number
+        /// and name.
         /// </summary>
         private void BackgroundWorker_ProgressChanged(object sender, ProgressChangedEventArgs e)
         {
             if (e.ProgressPercentage < 100)
             {
                 int nNumFiles = m_remoteFilenames.Count;
-                string sStatus = string.Format("Downloading file {0:D} of {1:D}", m_nNumFilesDownloaded+1, nNumFiles);
+                int nNumDone = (int)e.UserState;
+                string sStatus = string.Format("Downloading file {0:D} of {1:D}", nNumDone+1, nNumFiles);
                 m_cStatus1.Text = sStatus;
-                string sFile = string.Format("Downloading file: {0}", m_remoteFilenames[m_nNumFilesDownloaded]);
+                string sFile = string.Format("Downloading file: {0}", m_remoteFilenames[nNumDone]);
                 m_cStatus2.Text = sFile;
                 m_cDownloadProgress.Value = e.ProgressPercentage;
             }
@@ -154,7 +156,8 @@ namespace BoatCaptainMap
         {
             // Any message containing "error", in any case, gets the error icon. "Download
             // canceled." is shown as information.
-            m_cStatus1.Text = e.Result.ToString();
+            // A worker that threw has no Result; its error is shown instead.
+            m_cStatus1.Text = (e.Error != null) ? string.Format("Error downloading files: {0}", e.Error.Message) : e.Result.ToString();
             m_cStatus2.Text = "";
             if (m_cStatus1.Text.ToLower().IndexOf("error") >= 0)
             {
@@ -195,7 +198,8 @@ namespace BoatCaptainMap
         {
             DownloadFilesDlg pDlg = (DownloadFilesDlg)pWnd;
             int delay = 1000;
-            while (!m_bExitThread)
+            // A poller also ends once the next file's poller has started.
+            while (!m_bExitThread && (m_progressThread == System.Threading.Thread.CurrentThread))
             {
                 if (m_amos.m_bytesDownloaded != null)
                 {

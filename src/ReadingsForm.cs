@@ -54,12 +54,13 @@ namespace BoatCaptainMap
 
             if (iAnswer == System.Windows.MessageBoxResult.Yes)
             {
-                // Set before GetClipboardContent so the copied block has no header row; only the
-                // selected cells are copied.
+                // Set before GetClipboardContent so the copied block has no header row; every
+                // displayed cell is selected, since only the selected cells are copied.
                 m_cReadingsDataGridView.ClipboardCopyMode = DataGridViewClipboardCopyMode.EnableWithoutHeaderText;
+                m_cReadingsDataGridView.SelectAll();
                 DataObject dataObj = m_cReadingsDataGridView.GetClipboardContent();
-                // GetClipboardContent returns null when no cells are selected, and the clipboard
-                // is then left unchanged.
+                // GetClipboardContent returns null when the table is empty, and the clipboard is
+                // then left unchanged.
                 if (dataObj != null)
                     Clipboard.SetDataObject(dataObj);
             }

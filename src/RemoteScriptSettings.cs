@@ -343,6 +343,8 @@ namespace BoatCaptainMap
                 {
                     string sMsg = String.Format("Error, unable to send file: {0} to AMOS.", m_sRemotePrefsFilename);
                     System.Windows.MessageBox.Show(sMsg, "Error", MessageBoxButton.OK, MessageBoxImage.Error);
+                    // The OK button's own DialogResult would close the dialog, so it is cleared.
+                    this.DialogResult = System.Windows.Forms.DialogResult.None;
                     return;
                 }
             }
@@ -393,6 +395,8 @@ namespace BoatCaptainMap
                 // Assume that first parameter is portname (i.e. /dev/ttyUSB0) and that the 2nd is a filename
                 // that we need to replace
                 int iSkipOver = iPos2 + 4;
+                // A quoted name's closing quote goes with it, as its opening quote does.
+                if (iSkipOver < sCmdLineParams.Length && sCmdLineParams[iSkipOver] == '"') iSkipOver++;
                 string OldRest = sCmdLineParams.Substring(iSkipOver);
                 if (OldRest.Length > 0)
                 {
@@ -478,6 +482,7 @@ namespace BoatCaptainMap
                 // Assume that first parameter is portname (i.e. /dev/ttyUSB0) and that the 2nd is a filename
                 // that we need to remove
                 int iSkipOver = iPos2 + 4;
+                if (iSkipOver < sCmdLineParams.Length && sCmdLineParams[iSkipOver] == '"') iSkipOver++;
                 string OldRest = sCmdLineParams.Substring(iSkipOver);
                 if (OldRest.Length > 0)
                 {

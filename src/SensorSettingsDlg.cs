@@ -151,9 +151,9 @@ namespace BoatCaptainMap
             {
                 m_cPH.Checked = true;
                 int iPHChannel = pRemoteFile.GetInteger("[sensors]", "ph_channel");
-                // A zero or negative channel falls back to channel 1, e.g. ph_channel=3 selects
-                // index 2 and ph_channel=0 selects index 0.
-                if (iPHChannel <= 0)  iPHChannel = 1;
+                // A channel outside 1 to 4 falls back to channel 1, e.g. ph_channel=3 selects
+                // index 2 and ph_channel=0 or 5 selects index 0.
+                if (iPHChannel <= 0 || iPHChannel > 4)  iPHChannel = 1;
                 m_cPHChannel.SelectedIndex = iPHChannel - 1;
                 EnablePH(true);
             }
@@ -177,7 +177,7 @@ namespace BoatCaptainMap
             {
                 m_cTurbidity.Checked = true;
                 int iTurbidityChannel = pRemoteFile.GetInteger("[sensors]", "turbidity_channel");
-                if (iTurbidityChannel <= 0)  iTurbidityChannel = 1;
+                if (iTurbidityChannel <= 0 || iTurbidityChannel > 4)  iTurbidityChannel = 1;
                 m_cTurbidityChannel.SelectedIndex = iTurbidityChannel - 1;
                 EnableTurbidity(true);
             }

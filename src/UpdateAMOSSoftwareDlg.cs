@@ -199,7 +199,6 @@ namespace BoatCaptainMap
 
 
             // THEN PERFORM THE UPDATE
-            bool bConnected = false;
             int nProgress = 0;
 
             try
@@ -308,11 +307,15 @@ namespace BoatCaptainMap
                     // create a command 
                     using ( Renci.SshNet.SshCommand SSHCommand = Client.CreateCommand( sCommand ) )
                     {
-                        bConnected = true;
                         var result = SSHCommand.Execute();
                         System.Console.WriteLine( "Command>" + SSHCommand.CommandText );
                         System.Console.WriteLine( "Return Value = {0}", SSHCommand.ExitStatus );
                         System.Console.WriteLine( "Result = {0}", SSHCommand.Result );
+                        // a failed command fails the update, like any exception here
+                        if ( SSHCommand.ExitStatus != 0 )
+                        {
+                            throw new System.Exception( string.Format( "update commands returned {0}: {1}", SSHCommand.ExitStatus, SSHCommand.Error ) );
+                        }
                     }
                     nProgress += nDeltaProgress;
                 } 
@@ -320,12 +323,13 @@ namespace BoatCaptainMap
             catch( System.Exception exc )
             {
                 string sMessage = string.Format( "Error trying to perform update: {0}", exc.ToString() );
+                SetProgress( sMessage, 0 );
+                System.Windows.Forms.MessageBox.Show( sMessage, "Error",
+                       System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand );
 
-                if( bConnected == false )
-                {
-                    System.Windows.Forms.MessageBox.Show( sMessage, "Error",
-                           System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand );
-                }
+                // change the cursor back; the update did not complete
+                System.Windows.Input.Mouse.OverrideCursor = null;
+                return;
             }
 
             // change the cursor back 
@@ -374,7 +378,7 @@ namespace BoatCaptainMap
                 return ( false );
             }
             // check that it's a zip file 
-            if ( sUpdateFilename.Substring( sUpdateFilename.Length - 4 ).Equals( sSearchEnding ) == false )
+            if ( sLower.Substring( sLower.Length - 4 ).Equals( sSearchEnding ) == false )
             {
                 return ( false );
             }
