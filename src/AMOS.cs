@@ -689,7 +689,7 @@ namespace BoatCaptainMap
             int CHECK_LINES_MAX = 1000;     // check at most the first 1000 lines to save time.
 
             // Script file should start with a comment line specifying it as an AMOS boat commands script
-            string sThreadName = "//boat commands script";
+            string sScriptHeader = "//boat commands script";
 
             // The script should contain at least one of the following commands
             string sLabelCmd = "label:";                // Include a label in your script for specifying a section to loop back to
@@ -714,7 +714,7 @@ namespace BoatCaptainMap
             // nLine starts at 1 and the check is strict, so line 1000 is never examined.
             while ((sNextLine != null) && (nLine < CHECK_LINES_MAX))
             {
-                if (sNextLine.IndexOf(sThreadName) >= 0)
+                if (sNextLine.IndexOf(sScriptHeader) >= 0)
                 {
                     bValidScript = true;
                     break;
@@ -808,21 +808,21 @@ namespace BoatCaptainMap
         }
 
         /// <summary>
-        /// The builder names look swapped but the roles are right: EncryptStr writes into its first
-        /// argument, so sourceBuilder receives the output. It returns "" if the native call fails.
+        /// EncryptStr writes into its first argument, destBuilder. It returns "" if the native call
+        /// fails.
         /// </summary>
         public static string Encrypt(string sVal)
         {
             // Copy the string into a string builder
-            StringBuilder destBuilder = new StringBuilder(sVal, sVal.Length+1);
-            StringBuilder sourceBuilder = new StringBuilder(sVal.Length + 1);
+            StringBuilder sourceBuilder = new StringBuilder(sVal, sVal.Length+1);
+            StringBuilder destBuilder = new StringBuilder(sVal.Length + 1);
             int nSize = sVal.Length;
             string sEncrypted = "";
 
             // Perform a simple encryption/decryption, just to make it possible to read the password in a plain text file
-            int nRet = EncryptStr(sourceBuilder, destBuilder, nSize);
+            int nRet = EncryptStr(destBuilder, sourceBuilder, nSize);
             if (nRet == 0)
-                sEncrypted = sourceBuilder.ToString();
+                sEncrypted = destBuilder.ToString();
 
             return sEncrypted;
         }
@@ -1198,9 +1198,6 @@ namespace BoatCaptainMap
         {
             sErrMsg = "";
             int nRet = 0;
-            // This count is not passed on; the character length of the joined string is sent
-            // instead.
-            int nFilesToDeleteSize = fileNames.Count;
 
             // Encode the filenames string to delete
             string sFilesToDelete = "";
