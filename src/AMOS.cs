@@ -1379,46 +1379,46 @@ namespace BoatCaptainMap
 
             switch (dataType)
             {
-                case 3: // Water Temp
+                case (int)DataLine.DataType.eWaterTemp: // Water Temp
                     sVal = "Water Temp =";
                     sLast = "°C";
                     break;
-                case 4: // CPU Power Temp (celsius)
+                case (int)DataLine.DataType.eCPU_TEMP_1: // CPU Power Temp (celsius)
                 // Types 4 and 11 share the same label, so both return the first "Temp_CPU = "
                 // value in the string.
-                case 11:// CPU Motherboard Temp (celsius)
+                case (int)DataLine.DataType.eRH_TEMP_CPU_C:// CPU Motherboard Temp (celsius)
                     sVal = "Temp_CPU = ";
                     sLast = "°C";
                     break;
-                case 5: // pH level
+                case (int)DataLine.DataType.ePH: // pH level
                     sVal = "pH =";
                     sLast = ",";
                     break;
-                case 8: // Voltage
+                case (int)DataLine.DataType.eVoltage: // Voltage
                     sVal = "Voltage:";
                     sLast = "V";
                     break;
-                case 10: // CPU Power Relative Humidity (%)
+                case (int)DataLine.DataType.eRH_CPU: // CPU Power Relative Humidity (%)
                     sVal = "RH_CPU =";
                     sLast = "%";
                     break;
-                case 12: // Battery Relative Humidity (%)
+                case (int)DataLine.DataType.eRH_BATT: // Battery Relative Humidity (%)
                     sVal = "RH_BATT";
                     sLast = "%";
                     break;
-                case 16: // Depth
+                case (int)DataLine.DataType.eDepth: // Depth
                     sVal = "Depth =";
                     sLast = "m";
                     break;
-                case 17: // Depth Temp
+                case (int)DataLine.DataType.eBottomTemp: // Depth Temp
                     sVal = "Depth Temp = ";
                     sLast = "°C";
                     break;
-                case 18: // Dissolved Oxygen (DO2), ppm
+                case (int)DataLine.DataType.eDissolvedO2: // Dissolved Oxygen (DO2), ppm
                     sVal = "DO2";
                     sLast = ",";
                     break;
-                case 19: // Conductivity
+                case (int)DataLine.DataType.eConductivity: // Conductivity
                     sVal = "Conductivity = ";
                     sLast = ",";
                     break;
