@@ -780,8 +780,6 @@ namespace BoatCaptainMap
                 m_dataRenderer.UniqueValues.AddRange(m_uniqueSensorVals);
                 await m_sensorPointFeaturesTable.AddFeaturesAsync(m_sensorPtFeatures);
                 m_sensorDataLayer.FeatureCollection.Tables[0].Renderer = m_dataRenderer;
-
-                string sTest = m_dataRenderer.ToJson();
             }
             catch (Exception e)
             {
@@ -1123,9 +1121,9 @@ namespace BoatCaptainMap
                                     currentSampleTime.Hour, currentSampleTime.Minute, currentSampleTime.Second);
 
                                 string sVal = "";
-                                // Data type 19 is written with four decimals and all other types
+                                // Conductivity is written with four decimals and all other types
                                 // with three.
-                                if (nDataType == 19)
+                                if (nDataType == (int)DataLine.DataType.eConductivity)
                                 {
                                     sVal = string.Format("{0:F4}", dVal);
                                 }
@@ -1247,7 +1245,6 @@ namespace BoatCaptainMap
         {
             DateTime minTime = new DateTime();
             DateTime maxTime = new DateTime();
-            App app = (App)System.Windows.Application.Current;
             List<double> sensorData = null;
             double dMinVal = 0;
             double dMaxVal = 0;

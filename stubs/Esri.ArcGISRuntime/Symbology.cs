@@ -153,16 +153,5 @@ namespace Esri.ArcGISRuntime.Symbology
             copy.DefaultLabel = DefaultLabel;
             return copy;
         }
-
-        public string ToJson()
-        {
-            List<string> values = new List<string>();
-            foreach (UniqueValue uv in UniqueValues)
-            {
-                values.Add(string.Format("{{\"value\":\"{0}\",\"label\":\"{1}\"}}", uv.Value, uv.Label));
-            }
-            return string.Format("{{\"type\":\"uniqueValue\",\"field1\":\"{0}\",\"uniqueValueInfos\":[{1}]}}",
-                FieldNames.Count > 0 ? FieldNames[0] : "", string.Join(",", values));
-        }
     }
 }
