@@ -131,48 +131,48 @@ namespace BoatCaptainMap
             m_pointFeaturesTable = new FeatureCollectionTable(fields, GeometryType.Point, SpatialReferences.WebMercator);
             m_pointFeaturesTable.DisplayName = "Waypoints";
 
-            List<Field> fields2 = new List<Field>();
-            Field field2 = new Field(FieldType.Text, "LineName", "Line Name", 50);
-            fields2.Add(field2);
-            m_lineFeaturesTable = new FeatureCollectionTable(fields2, GeometryType.Polyline, SpatialReferences.WebMercator);
+            List<Field> lineFields = new List<Field>();
+            Field lineNameField = new Field(FieldType.Text, "LineName", "Line Name", 50);
+            lineFields.Add(lineNameField);
+            m_lineFeaturesTable = new FeatureCollectionTable(lineFields, GeometryType.Polyline, SpatialReferences.WebMercator);
             m_lineFeaturesTable.DisplayName = "Course Lines";
 
-            List<Field> fields5 = new List<Field>();
-            Field field5 = new Field(FieldType.Text, "PointName", "Point Name", 50);
-            fields5.Add(field5);
-            m_safePointFeaturesTable = new FeatureCollectionTable(fields5, GeometryType.Point, SpatialReferences.WebMercator);
+            List<Field> safePointFields = new List<Field>();
+            Field safePointNameField = new Field(FieldType.Text, "PointName", "Point Name", 50);
+            safePointFields.Add(safePointNameField);
+            m_safePointFeaturesTable = new FeatureCollectionTable(safePointFields, GeometryType.Point, SpatialReferences.WebMercator);
             m_safePointFeaturesTable.DisplayName = "Safety Points";
 
-            List<Field> fields6 = new List<Field>();
-            Field field6 = new Field(FieldType.Text, "PointName", "Point Name", 50);
-            fields6.Add(field6);
-            Field field7 = new Field(FieldType.Text, "NumPictures", "Number of Pictures", 50);
-            fields6.Add(field7);
-            Field field8 = new Field(FieldType.Text, "Direction", "Camera Direction", 50);
-            fields6.Add(field8);
-            m_cameraPicFeaturesTable = new FeatureCollectionTable(fields6, GeometryType.Point, SpatialReferences.WebMercator);
+            List<Field> pictureFields = new List<Field>();
+            Field pictureNameField = new Field(FieldType.Text, "PointName", "Point Name", 50);
+            pictureFields.Add(pictureNameField);
+            Field numPicturesField = new Field(FieldType.Text, "NumPictures", "Number of Pictures", 50);
+            pictureFields.Add(numPicturesField);
+            Field directionField = new Field(FieldType.Text, "Direction", "Camera Direction", 50);
+            pictureFields.Add(directionField);
+            m_cameraPicFeaturesTable = new FeatureCollectionTable(pictureFields, GeometryType.Point, SpatialReferences.WebMercator);
             m_cameraPicFeaturesTable.DisplayName = "Picture Locations";
 
-            List<Field> fields7 = new List<Field>();
-            Field field9 = new Field(FieldType.Text, "PointName", "Point Name", 50);
-            fields7.Add(field9);
-            Field field10 = new Field(FieldType.Text, "Duration", "Duration (s)", 50);
-            fields7.Add(field10);
-            m_cameraVideoFeaturesTable = new FeatureCollectionTable(fields7, GeometryType.Point, SpatialReferences.WebMercator);
+            List<Field> videoFields = new List<Field>();
+            Field videoNameField = new Field(FieldType.Text, "PointName", "Point Name", 50);
+            videoFields.Add(videoNameField);
+            Field durationField = new Field(FieldType.Text, "Duration", "Duration (s)", 50);
+            videoFields.Add(durationField);
+            m_cameraVideoFeaturesTable = new FeatureCollectionTable(videoFields, GeometryType.Point, SpatialReferences.WebMercator);
             m_cameraVideoFeaturesTable.DisplayName = "Video Locations";
 
-            List<Field> fields3 = new List<Field>();
-            Field field3 = new Field(FieldType.Text, "PointName", "Point Name", 50);
-            fields3.Add(field3);
-            Field field4 = new Field(FieldType.Int16, "GPSStatus", "GPS Status", 2);
-            fields3.Add(field4);
-            m_shipLogPtsTable = new FeatureCollectionTable(fields3, GeometryType.Point, SpatialReferences.WebMercator);
+            List<Field> shipPointFields = new List<Field>();
+            Field shipPointNameField = new Field(FieldType.Text, "PointName", "Point Name", 50);
+            shipPointFields.Add(shipPointNameField);
+            Field gpsStatusField = new Field(FieldType.Int16, "GPSStatus", "GPS Status", 2);
+            shipPointFields.Add(gpsStatusField);
+            m_shipLogPtsTable = new FeatureCollectionTable(shipPointFields, GeometryType.Point, SpatialReferences.WebMercator);
             m_shipLogPtsTable.DisplayName = "Ship Points";
 
-            List<Field> fields4 = new List<Field>();
-            Field field11 = new Field(FieldType.Text, "LineName", "Line Name", 50);
-            fields4.Add(field11);
-            m_shipLogLinesTable = new FeatureCollectionTable(fields4, GeometryType.Polyline, SpatialReferences.WebMercator);
+            List<Field> shipLineFields = new List<Field>();
+            Field shipLineNameField = new Field(FieldType.Text, "LineName", "Line Name", 50);
+            shipLineFields.Add(shipLineNameField);
+            m_shipLogLinesTable = new FeatureCollectionTable(shipLineFields, GeometryType.Polyline, SpatialReferences.WebMercator);
             m_shipLogLinesTable.DisplayName = "Ship Lines";
 
             FeatureCollection coursePtFeatureCollection = new FeatureCollection();
@@ -191,22 +191,22 @@ namespace BoatCaptainMap
             // Initialize sensor data
             //
 
-            List<Field> fields10 = new List<Field>();
-            Field field12 = new Field(FieldType.Text, "PointData", "Point Data", 50);
-            fields10.Add(field12);
-            m_sensorPointFeaturesTable = new FeatureCollectionTable(fields10, GeometryType.Point, SpatialReferences.WebMercator);
+            List<Field> sensorFields = new List<Field>();
+            Field pointDataField = new Field(FieldType.Text, "PointData", "Point Data", 50);
+            sensorFields.Add(pointDataField);
+            m_sensorPointFeaturesTable = new FeatureCollectionTable(sensorFields, GeometryType.Point, SpatialReferences.WebMercator);
             m_sensorPointFeaturesTable.DisplayName = "Sensor Data";
 
-            List<Field> fields20 = new List<Field>();
-            Field field20 = new Field(FieldType.Text, "LegendLineName", "Legend Line Name", 50);
-            fields20.Add(field20);
-            m_legendlinesTable = new FeatureCollectionTable(fields20, GeometryType.Polyline, SpatialReferences.WebMercator);
+            List<Field> legendLineFields = new List<Field>();
+            Field legendLineNameField = new Field(FieldType.Text, "LegendLineName", "Legend Line Name", 50);
+            legendLineFields.Add(legendLineNameField);
+            m_legendlinesTable = new FeatureCollectionTable(legendLineFields, GeometryType.Polyline, SpatialReferences.WebMercator);
             m_legendlinesTable.DisplayName = "Legend";
 
-            List<Field> fields30 = new List<Field>();
-            Field field30 = new Field(FieldType.Text, "LegendTextName", "Legend Text Name", 50);
-            fields30.Add(field30);
-            m_legendTextTable = new FeatureCollectionTable(fields30, GeometryType.Point, SpatialReferences.WebMercator);
+            List<Field> legendTextFields = new List<Field>();
+            Field legendTextNameField = new Field(FieldType.Text, "LegendTextName", "Legend Text Name", 50);
+            legendTextFields.Add(legendTextNameField);
+            m_legendTextTable = new FeatureCollectionTable(legendTextFields, GeometryType.Point, SpatialReferences.WebMercator);
             m_legendTextTable.DisplayName = "Legend Text";
 
             FeatureCollection sensorDataFeatureCollection = new FeatureCollection();
