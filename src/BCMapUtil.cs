@@ -253,9 +253,8 @@ namespace BoatCaptainMap
             double dPolySize = Math.Sqrt(dPolyWidth * dPolyWidth + dPolyHeight * dPolyHeight);
             double dDiffX = pt.X - polygon_pts[0].X;
             double dDiffY = pt.Y - polygon_pts[0].Y;
-            // Despite the name, this holds the plain distance, not its square.
-            double dSqDist = Math.Sqrt(dDiffX * dDiffX + dDiffY * dDiffY);
-            if (dSqDist <= dPolySize * 0.01)
+            double dDist = Math.Sqrt(dDiffX * dDiffX + dDiffY * dDiffY);
+            if (dDist <= dPolySize * 0.01)
                 return true;
             return false;
         }
