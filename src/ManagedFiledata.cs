@@ -167,11 +167,11 @@ namespace BoatCaptainMap
             //
             // Create a temporary write location in parallel with the read.
             //
-            string StringToMakeFileWriteable = this.GetTempOutputName();
+            string sTempFilename = this.GetTempOutputName();
             StreamWriter streamWriter = null;
             try
             {
-                streamWriter = File.CreateText(StringToMakeFileWriteable);         // open an output stream
+                streamWriter = File.CreateText(sTempFilename);         // open an output stream
             }
             catch (Exception errFileNotWriteable)
             {
@@ -179,7 +179,7 @@ namespace BoatCaptainMap
                 // Note that things don't go well if this fails, and that means that
                 // application settings cannot really be written. I.e. frames per second.
                 //
-                string sMsg = string.Format("Error opening file: {0} for writing.", StringToMakeFileWriteable);
+                string sMsg = string.Format("Error opening file: {0} for writing.", sTempFilename);
                 MessageBox.Show(sMsg);
                 streamReader.Close();
                 return;
@@ -253,8 +253,8 @@ namespace BoatCaptainMap
             try
             {
                 // The temp is copied over the original, so the original stays if the copy fails.
-                File.Copy(StringToMakeFileWriteable, m_sFilename, true);  // make the temp the new original
-                File.Delete(StringToMakeFileWriteable);
+                File.Copy(sTempFilename, m_sFilename, true);  // make the temp the new original
+                File.Delete(sTempFilename);
             }
             catch (Exception exceptionMakingNewFile)
             {
