@@ -81,10 +81,10 @@ namespace BoatCaptainMap
         /// <returns></returns>
         public double GetLatitude(int nSampleIndex)
         {
-            int nn = GetNumSamples();
+            int nNumSamples = GetNumSamples();
             // An out-of-range index gives 0, a valid coordinate, so callers must check the index
             // against GetNumSamples themselves.
-            if (nSampleIndex < 0 || nSampleIndex >= nn)
+            if (nSampleIndex < 0 || nSampleIndex >= nNumSamples)
             {
                 return 0;
             }
@@ -98,9 +98,9 @@ namespace BoatCaptainMap
         /// <returns></returns>
         public double GetLongitude(int nSampleIndex)
         {
-            int nn = GetNumSamples();
+            int nNumSamples = GetNumSamples();
             // As with latitude, 0 is returned for a bad index and looks like a real position.
-            if (nSampleIndex < 0 || nSampleIndex >= nn)
+            if (nSampleIndex < 0 || nSampleIndex >= nNumSamples)
             {
                 return 0;
             }
@@ -182,13 +182,13 @@ namespace BoatCaptainMap
             {
                 return 0;
             }
-            int nn = m_dataLines.Count;
-            if (nn<=0)
+            int nNumSamples = m_dataLines.Count;
+            if (nNumSamples<=0)
             {
                 return 0;
             }
             double dVal = GetData(0, nDataType);
-            for (int i=1; i<nn; i++)
+            for (int i=1; i<nNumSamples; i++)
             {
                 double dDataVal = GetData(i,nDataType);
                 if (dDataVal < dVal)
@@ -217,13 +217,13 @@ namespace BoatCaptainMap
             {
                 return 0;
             }
-            int nn = m_dataLines.Count;
-            if (nn <= 0)
+            int nNumSamples = m_dataLines.Count;
+            if (nNumSamples <= 0)
             {
                 return 0;
             }
             double dVal = GetData(0, nDataType);
-            for (int i = 1; i < nn; i++)
+            for (int i = 1; i < nNumSamples; i++)
             {
                 double dDataVal = GetData(i, nDataType);
                 if (dDataVal > dVal)
@@ -247,13 +247,13 @@ namespace BoatCaptainMap
         {
             // Returns null rather than an empty list when no samples are counted, so callers must
             // check for null.
-            int nn = GetNumSamples();
-            if (nn <= 0)
+            int nNumSamples = GetNumSamples();
+            if (nNumSamples <= 0)
             {
                 return null;
             }
             List<double> dDataList = new List<double>();
-            for (int i=0; i<nn; i++)
+            for (int i=0; i<nNumSamples; i++)
             {
                 double dVal = GetData(i, nDataType);
                 dDataList.Add(dVal);
@@ -278,9 +278,9 @@ namespace BoatCaptainMap
             {
                 sr = new StreamReader(sDataFilename);
             }
-            catch (Exception z)
+            catch (Exception exc)
             {
-                string sMessage = string.Format("Error trying to open file: {0}: {1}", sDataFilename, z.ToString());
+                string sMessage = string.Format("Error trying to open file: {0}: {1}", sDataFilename, exc.ToString());
                 MessageBox.Show(sMessage, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
@@ -522,13 +522,13 @@ namespace BoatCaptainMap
         {
             // Null when no samples are counted. All times are relative to sample 0 and are not
             // absolute.
-            int nn = GetNumSamples();
-            if (nn <= 0)
+            int nNumSamples = GetNumSamples();
+            if (nNumSamples <= 0)
             {
                 return null;
             }
-            double[] times = new double[nn];
-            for (int i=0; i<nn; i++)
+            double[] times = new double[nNumSamples];
+            for (int i=0; i<nNumSamples; i++)
             {
                 // Elapsed time in days since the first sample, e.g. a sample 36 hours after the
                 // first gives 2160 / 1440 = 1.5. A sample stamped earlier than the first gives a
@@ -743,8 +743,8 @@ namespace BoatCaptainMap
         public DateTime GetSampleTime(int nSampleIndex)
         {
             DateTime dt = new DateTime();
-            int nn = GetNumSamples();
-            if (nSampleIndex < 0 || nSampleIndex >= nn)
+            int nNumSamples = GetNumSamples();
+            if (nSampleIndex < 0 || nSampleIndex >= nNumSamples)
             {
                 // An out-of-range index yields DateTime.MinValue rather than an exception.
                 return dt;  // Invalid date, 1-1-0001.
