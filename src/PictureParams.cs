@@ -48,12 +48,12 @@ namespace BoatCaptainMap
             // With no comma, or a comma at position 0, both coordinates keep their 0 defaults.
             if (nComma > 0)
             {
-                string stmp = latLong.Substring(0, nComma);
-                string stmpLong = latLong.Substring(nComma + 1);
+                string sLat = latLong.Substring(0, nComma);
+                string sLong = latLong.Substring(nComma + 1);
                 // TryParse sets the field to 0 on failure, so a half that won't parse leaves 0
                 // rather than throwing.
-                double.TryParse(stmp, out m_dPicLatitude);
-                double.TryParse(stmpLong, out m_dPicLongitude);
+                double.TryParse(sLat, out m_dPicLatitude);
+                double.TryParse(sLong, out m_dPicLongitude);
             }
         }
     }
