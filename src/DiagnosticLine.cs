@@ -280,13 +280,13 @@ else
             }
 
             // find the next comma or semicolon which determines the end of the longitude value
-            int iSemicolonIndex = sLine.IndexOf(';', iPosIndex + 1);
+            int iEndOfLonIndex = sLine.IndexOf(';', iPosIndex + 1);
             // The longitude ends at a ';' only if that ';' comes after the latitude comma.
             // Otherwise the next comma ends it. If neither exists, the line is rejected.
-            if (iSemicolonIndex < iCommaIndex)
+            if (iEndOfLonIndex < iCommaIndex)
             {
-                iSemicolonIndex = sLine.IndexOf(',', iCommaIndex + 1);
-                if (iSemicolonIndex < iCommaIndex)
+                iEndOfLonIndex = sLine.IndexOf(',', iCommaIndex + 1);
+                if (iEndOfLonIndex < iCommaIndex)
                 {
                     return false;
                 }
@@ -295,7 +295,7 @@ else
             // extract the latitude value
             int iStartOfLat = iPosIndex + sPOS.Length;
             string sLat = sLine.Substring(iStartOfLat, iCommaIndex - iStartOfLat);
-            string sLon = sLine.Substring(iCommaIndex + 1, iSemicolonIndex - iCommaIndex - 1);
+            string sLon = sLine.Substring(iCommaIndex + 1, iEndOfLonIndex - iCommaIndex - 1);
             
             // parse the lat and lon values
             if (!Double.TryParse(sLat, out m_dLatitude))
