@@ -234,8 +234,8 @@ namespace BoatCaptainMap
                 // happens.
                 if (!AMOS.isValidScriptFile(sOutFile))
                 {
-                    string sTest = String.Format("Error, {0} is not a valid AMOS script file.", sOutFile);
-                    System.Windows.Forms.MessageBox.Show(sTest, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    string sMsg = String.Format("Error, {0} is not a valid AMOS script file.", sOutFile);
+                    System.Windows.Forms.MessageBox.Show(sMsg, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
 
                 }
                 else if (m_pAMOS != null)
