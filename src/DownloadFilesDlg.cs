@@ -196,7 +196,6 @@ namespace BoatCaptainMap
         /// </summary>
         private void ProgressThreadFunction(object pWnd)
         {
-            DownloadFilesDlg pDlg = (DownloadFilesDlg)pWnd;
             int delay = 1000;
             // A poller also ends once the next file's poller has started.
             while (!m_bExitThread && (m_progressThread == System.Threading.Thread.CurrentThread))

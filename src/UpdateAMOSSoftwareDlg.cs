@@ -307,7 +307,7 @@ namespace BoatCaptainMap
                     // create a command 
                     using ( Renci.SshNet.SshCommand SSHCommand = Client.CreateCommand( sCommand ) )
                     {
-                        var result = SSHCommand.Execute();
+                        SSHCommand.Execute();
                         System.Console.WriteLine( "Command>" + SSHCommand.CommandText );
                         System.Console.WriteLine( "Return Value = {0}", SSHCommand.ExitStatus );
                         System.Console.WriteLine( "Result = {0}", SSHCommand.Result );
