@@ -372,9 +372,9 @@ namespace BoatCaptainMap
         string m_sConfigFilename;
 
         List<string> m_sBoolItems;
-        List<int> m_sIntItems;
-        List<double> m_sDoubleItems;
-        List<string> m_sTextItmes;
+        List<int> m_intItems;
+        List<double> m_dblItems;
+        List<string> m_sTextItems;
 
         public TextConfigFile(string sConfigFilename)
         {
